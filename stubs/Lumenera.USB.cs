@@ -59,7 +59,7 @@ namespace Lumenera.USB
                 return IntPtr.Zero;
             }
             IntPtr cam = new IntPtr(++lastHandle);
-            dll.cameras[cam] = new Dictionary<dll.LucamProperty, (float, dll.LucamPropertyFlag)>();
+            dll.cameras[cam] = new();
             return cam;
         }
 
