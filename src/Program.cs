@@ -1,6 +1,7 @@
 using System;
 
 using Lumenera.USB;
+using LucamError = Lumenera.USB.dll.LucamError;
 using LucamProperty = Lumenera.USB.dll.LucamProperty;
 
 
@@ -54,6 +55,8 @@ namespace CoolingAppNote
             ConsoleKeyInfo cki = new ConsoleKeyInfo(); // cki is local and not used outside the scope in which it is declared
             // Default target used when cooling is enabled before a value is entered with F2.
             float targetTemp = 10;
+            // Result of the last fan or cooler change; a failure is thrown to the catch below.
+            LucamException lucamException;
 
             try
             {
@@ -126,7 +129,16 @@ namespace CoolingAppNote
                                         // Enabling again with the new target also switches the fan
                                         // on, whatever F5 last set.
                                         if(coolingOn || coolingBothOn)
-                                            LuCamCooling.EnableCooling(cam, targetTemp, true); //Re-Enable Cooling
+                                        {
+                                            lucamException = LuCamCooling.EnableCooling(cam, targetTemp, true); //Re-Enable Cooling
+                                            if (lucamException.lucamError != LucamError.LUCAM_SUCCESS)
+                                                throw lucamException;
+                                        }
+                                    }
+                                    catch (LucamException)
+                                    {
+                                        // A camera error is not an invalid value: it ends the program.
+                                        throw;
                                     }
                                     catch
                                     {
@@ -157,9 +169,10 @@ namespace CoolingAppNote
                                     else
                                         coolingBothOn = false;
 
-                                    // The returned error is discarded, so coolingFanOn can
-                                    // disagree with the camera after a failure.
-                                    LuCamCooling.CoolingFanEnable(cam, coolingFanOn);
+                                    // A returned error is thrown, which ends the program with it.
+                                    lucamException = LuCamCooling.CoolingFanEnable(cam, coolingFanOn);
+                                    if (lucamException.lucamError != LucamError.LUCAM_SUCCESS)
+                                        throw lucamException;
                                     break;
                                 case ConsoleKey.F6:
                                     coolingOn = !coolingOn;
@@ -172,14 +185,18 @@ namespace CoolingAppNote
 
                                     // Uses the target overload, which writes targetTemp along with
                                     // the cooler flag.
-                                    LuCamCooling.CoolingEnable(cam, targetTemp, coolingOn);
+                                    lucamException = LuCamCooling.CoolingEnable(cam, targetTemp, coolingOn);
+                                    if (lucamException.lucamError != LucamError.LUCAM_SUCCESS)
+                                        throw lucamException;
                                     break;
                                 case ConsoleKey.F7:
                                     coolingBothOn = !coolingBothOn;
                                     // F7 sets all three flags to the same value, so it turns
                                     // everything on or off, even after mixed F5/F6 toggles.
                                     coolingOn = coolingFanOn = coolingBothOn;
-                                    LuCamCooling.EnableCooling(cam, targetTemp, coolingBothOn);
+                                    lucamException = LuCamCooling.EnableCooling(cam, targetTemp, coolingBothOn);
+                                    if (lucamException.lucamError != LucamError.LUCAM_SUCCESS)
+                                        throw lucamException;
                                     break;
                                 case ConsoleKey.Escape:
                                     exitReq = true;
@@ -202,13 +219,20 @@ namespace CoolingAppNote
                     } while (!exitReq);
 
                     // Disable all cooling and fan when done.
-                    LuCamCooling.EnableCooling(cam, false);
+                    lucamException = LuCamCooling.EnableCooling(cam, false);
+                    if (lucamException.lucamError != LucamError.LUCAM_SUCCESS)
+                        throw lucamException;
                 }
             }
             catch (LucamException e)
             {
                 // close prpzgram.
                 Console.WriteLine(string.Format("\n\nExiting program du to Error #{0}: {1}", e.lucamError, e.Message));
+            }
+            finally
+            {
+                // Release the camera on every exit path.
+                api.CameraClose(cam);
             }
         }
     }

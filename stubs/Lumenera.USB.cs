@@ -1,6 +1,7 @@
 // Stand-in for the camera's library Lumenera.USB and for the camera it drives, which can't be had
 // here; written from its callers in src/ alone. One simulated camera is attached: each
-// api.CameraOpen(1) gives a new handle to it, whose properties start at value 0 with no flags.
+// api.CameraOpen(1) gives a new handle to it, whose properties start at value 0 with no flags,
+// until api.CameraClose releases it.
 // The camera keeps, per property, the value and flags last set; it does not model the sensor
 // warming or cooling, so the temperature read is the value last written.
 using System;
@@ -61,6 +62,14 @@ namespace Lumenera.USB
             IntPtr cam = new IntPtr(++lastHandle);
             dll.cameras[cam] = new();
             return cam;
+        }
+
+        public static bool CameraClose(IntPtr cam)
+        {
+            if (dll.cameras.Remove(cam))
+                return true;
+            dll.lastError = dll.LucamError.LUCAM_NO_CAMERA;
+            return false;
         }
 
         public static bool IsCameraValid(IntPtr cam)
